@@ -47,6 +47,7 @@ public class FireplaceCleaner : MonoBehaviour
 
         UpdateTimerText();
         UpdateProgressText();
+        UpdateAutoClickerStatus();
     }
 
     void Update()
@@ -88,9 +89,9 @@ public class FireplaceCleaner : MonoBehaviour
 
         if (innerRenderer != null)
         {
-            // fadePerClick is already 0.2 / clicksPerSquare after a purchase and is divided again
-            // here, so at level 2 each click fades 0.05; Max keeps alpha from going below zero.
-            innerAlpha -= (fadePerClick / clicksPerSquare);
+            // fadePerClick is already 0.2 / clicksPerSquare after a purchase, so at level 2 each
+            // click fades 0.1; Max keeps alpha from going below zero.
+            innerAlpha -= fadePerClick;
             innerAlpha = Mathf.Max(innerAlpha, 0f);
             Color newColor = innerRenderer.color;
             newColor.a = innerAlpha;
@@ -260,7 +261,7 @@ public class FireplaceCleaner : MonoBehaviour
         if (autoClickerText != null)
         {
             autoClickerText.text = ShopManager.hasAutoClicker ? 
-                "Авто-клик:иактивен" : "Авто-клик: неактивен";
+                "Авто-клик: активен" : "Авто-клик: неактивен";
             autoClickerText.color = ShopManager.hasAutoClicker ? 
                 Color.green : Color.gray;
         }

@@ -251,6 +251,7 @@ public class PlayerController : MonoBehaviour
     {
         Time.timeScale = 0;
         isTimerRunning = false;
+        StopAllCoroutines();
         
         if (pausePanel != null)
         {
@@ -279,8 +280,7 @@ public class PlayerController : MonoBehaviour
     {
         Time.timeScale = 1;
         
-        // A fresh countdown starts on every resume; the earlier coroutine has already left its
-        // loop because pausing cleared isTimerRunning.
+        // A fresh countdown starts on every resume; pausing stopped the earlier one.
         if (timeLeft > 0)
         {
             isTimerRunning = true;

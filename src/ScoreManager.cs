@@ -28,12 +28,10 @@ public class ScoreManager : MonoBehaviour
     {
         if (totalScoreText != null)
         {
-            // The imposter line has no trailing newline, so the next entry follows on the same
-            // line.
             totalScoreText.text = string.Format("Общие очки: {0} \n", totalScore) + 
                                   string.Format("снежный замок: {0} \n", castleScore) +
                                   string.Format("чистка камина: {0} \n", fireplaceScore) +
-                                  string.Format("притворщик:  {0}", imposterScore) +
+                                  string.Format("притворщик:  {0} \n", imposterScore) +
                                   string.Format("догонялки: {0} \n", pipeScore) +
                                   string.Format("Финал: {0}", secretClickerScore);
         }
@@ -76,19 +74,15 @@ public class ScoreManager : MonoBehaviour
 
     private static void UpdateTotalScore()
     {
-        // totalScore is always rebuilt from four of the per-game scores; secretClickerScore is not
-        // part of it.
-        totalScore = pipeScore + castleScore + fireplaceScore + imposterScore;
+        // totalScore is always rebuilt from the per-game scores.
+        totalScore = pipeScore + castleScore + fireplaceScore + imposterScore + secretClickerScore;
     }
 
     public static bool SpendPoints(int amount)
     {
         if (totalScore >= amount)
         {
-            // The recomputation right after the subtraction restores the sum, so no deduction
-            // persists in totalScore.
             totalScore -= amount;
-            UpdateTotalScore();
             return true;
         }
         return false;
@@ -109,6 +103,7 @@ public class ScoreManager : MonoBehaviour
         ShopManager.hasAutoClicker = false;
         ShopManager.hasSpeedBoost = false;
         ShopManager.hasSecretClicker = false;
+        ShopManager.hasDog = false;
 
         if (totalScoreText != null)
         {

@@ -278,8 +278,8 @@ public class SecretClickerScene : MonoBehaviour
             
             totalScore += stageReward;
             
-            // Clicker points go to ScoreManager only here and in OnMenuButtonClick; the menu
-            // button after completion adds totalScore again.
+            // Clicker points go to ScoreManager only here and, for an unfinished game, in
+            // OnMenuButtonClick.
             ScoreManager.AddSecretClickerScore(totalScore);
 
             if (continueButton != null)
@@ -392,7 +392,7 @@ public class SecretClickerScene : MonoBehaviour
 
     public void OnMenuButtonClick()
     {
-        if (totalScore > 0)
+        if (totalScore > 0 && !gameCompleted)
         {
             ScoreManager.AddSecretClickerScore(totalScore);
             Debug.Log($"Saved {totalScore} points from Secret Clicker");
