@@ -88,7 +88,7 @@ public static class Scenes
         player.upgradeLevelText = AddText("UpgradeLevel");
         player.pauseButton = AddButton("Pause", "Пауза", player.TogglePause);
         player.pausePanel = AddPanel("PausePanel");
-        AddText("PauseText", player.pausePanel).text = "Пауза!";
+        AddText("PauseMessage", player.pausePanel).text = "Пауза!";
         player.upgradeButton = AddButton("Upgrade", "", player.BuyUpgrade, player.pausePanel);
         player.upgradeButton.gameObject.SetActive(false);
         AddButton("Resume", "Продолжить", player.ResumeGame, player.pausePanel);
