@@ -1,0 +1,142 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Jobs 6 to 9: the castle, the fireplace, the imposter and the final clicker, with the level,
+/// auto-clicker and completion rules.
+/// </summary>
+public class RoomTests : GameTest
+{
+    static readonly string[] squares = { "Square1", "Square2", "Square3", "Square4", "Square5" };
+
+    [Fact]
+    public void CastleFallsAfterOneClickPerSquareAndMenuKeepsWhatContinueLeft()
+    {
+        Run("press Castle", "click Castle", "click Castle");
+        Assert.Equal(1, Red(squares));
+        Assert.Equal("Следующий клик через: 1", Text("Timer"));
+        Run("wait 1");
+        ClickSlowly("Castle", 4);
+        Assert.False(Find("Castle").GetComponent<SpriteRenderer>().enabled);
+        Assert.Equal("Очки: 10 (Уровень: 1)", Text("Score"));
+
+        Run("press Continue");
+        Assert.StartsWith("Очки: 5 ", Text("Score"));
+        Assert.Equal(0, Red(squares));
+        Assert.False(Button("Continue").interactable);
+        Run("press Menu");
+        Assert.Equal(5, ScoreManager.castleScore);
+    }
+
+    [Fact]
+    public void CastleContinueCostRisesByLevel()
+    {
+        ShopManager.hasAutoClicker = true;
+        Run("press Castle");
+        for (int level = 1; level <= 2; level++)
+        {
+            for (int i = 0; i < 5; i++)
+            {
+                Run("click Castle");
+            }
+            Run("press Continue");
+        }
+        Assert.StartsWith("Очки: 15 ", Text("Score"));
+        Assert.Equal("Продолжение за \nОчки: 15", Label("Continue").text);
+    }
+
+    [Fact]
+    public void FireplaceInnerFadesOverARoundAndHidesWhenCleaned()
+    {
+        Run("press Fireplace");
+        Assert.Equal("Авто-клик: неактивен", Text("AutoClicker"));
+        ClickSlowly("Outer", 5);
+        Assert.False(Find("Inner").activeSelf);
+        Assert.Equal("Очки: 10 (Уровень: 1)", Text("Progress"));
+
+        Run("press Continue");
+        ClickSlowly("Inner", 9);
+        Assert.Equal("Прогресс: 4/5 (Уровень: 2)", Text("Progress"));
+        Assert.Equal(0.1f, Colour("Inner").a, 3);
+        ClickSlowly("Inner", 1);
+        Assert.False(Find("Inner").activeSelf);
+        Run("press Menu");
+        Assert.Equal(25, ScoreManager.fireplaceScore);
+    }
+
+    [Fact]
+    public void AutoClickerFillsASquareEachClickWithNoWait()
+    {
+        ShopManager.hasAutoClicker = true;
+        Run("press Fireplace");
+        Assert.Equal("Авто-клик: активен", Text("AutoClicker"));
+        for (int i = 0; i < 5; i++)
+        {
+            Run("click Outer");
+        }
+        Assert.Equal(5, Red(squares));
+        Assert.True(Button("Continue").interactable);
+    }
+
+    [Fact]
+    public void ImposterScoresOnlyForTheOddSquare()
+    {
+        Run("press Imposter");
+        string[] four = squares.Take(4).ToArray();
+        for (int round = 0; round < 3; round++)
+        {
+            string imposter = four.Single(n => four.Count(m => Colour(m) == Colour(n)) == 1);
+            Color shared = Colour(four.First(n => n != imposter));
+            Run("click " + four.First(n => n != imposter));
+            Assert.Equal(shared, Colour(four.First(n => n != imposter)));
+            Run("click " + imposter);
+        }
+        Assert.Equal("Очки: 30", Text("Score"));
+        Run("press Menu");
+        Assert.Equal(30, ScoreManager.imposterScore);
+    }
+
+    static void OpenFinal()
+    {
+        ShopManager.hasSecretClicker = true;
+        Run("press Castle", "press Menu", "press SecretLevel");
+    }
+
+    [Fact]
+    public void FinalClickerStageNeedsClicksAndPointsThenContinues()
+    {
+        OpenFinal();
+        Run("click Object");
+        Assert.Equal("Всего очков: 1", Text("Score"));
+        Assert.NotNull(Find("Heart(Clone)"));
+        Run("wait 1");
+        Assert.Null(Find("Heart(Clone)"));
+
+        Run("press AddClicks");
+        Assert.False(Button("Continue").interactable);
+        Run("press AddPoints", "press Continue");
+        Assert.Equal("Уровень: 2/10", Text("Stage"));
+        Assert.Equal("Всего очков: 151", Text("Score"));
+        Run("press Menu");
+        Assert.Equal(151, ScoreManager.secretClickerScore);
+    }
+
+    [Fact]
+    public void FinalClickerCompletesOnceAndSavesItsScoreOnce()
+    {
+        OpenFinal();
+        for (int stage = 1; stage < 10; stage++)
+        {
+            Run("press CompleteStage", "press Continue");
+        }
+        Run("press CompleteStage");
+        Assert.True(Find("CompletionPanel").activeSelf);
+        Assert.StartsWith("ИГРА ПРОЙДЕНА!", Text("Completion"));
+        Assert.Equal(2750, ScoreManager.secretClickerScore);
+        Assert.Equal(2750, ScoreManager.totalScore);
+
+        Run("press AddClicks", "press Menu");
+        Assert.Equal(2750, ScoreManager.secretClickerScore);
+    }
+}
