@@ -150,7 +150,7 @@ namespace UnityEngine
     {
         public Vector3 localPosition;
         public Vector3 localScale = Vector3.one;
-        public readonly List<Transform> children = new List<Transform>();
+        internal readonly List<Transform> children = new List<Transform>();
         private Transform parentTransform;
 
         public Vector3 position
