@@ -32,13 +32,13 @@ public abstract class GameTest
     }
 
     /// <summary>
-    /// Clicks NAME count times, waiting out the one-second cooldown after each click.
+    /// Runs the lines count times over, as one player's repeated moves.
     /// </summary>
-    protected static void ClickSlowly(string name, int count)
+    protected static void Repeat(int count, params string[] lines)
     {
         for (int i = 0; i < count; i++)
         {
-            Run("click " + name, "wait 1");
+            Run(lines);
         }
     }
 

@@ -70,10 +70,7 @@ public class PipeTests : GameTest
     public void UpgradeCostsRunPointsAndAddsTimeAndPointsPerPipe()
     {
         Run("press Pipes");
-        for (int i = 0; i < 10; i++)
-        {
-            Run("pass Gap");
-        }
+        Repeat(10, "pass Gap");
         Run("press Pause", "press Upgrade", "press Upgrade");
         Assert.Equal("Очки: 0", Text("Score"));
         Assert.Equal("Уровень: 2", Text("UpgradeLevel"));

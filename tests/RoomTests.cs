@@ -17,7 +17,7 @@ public class RoomTests : GameTest
         Assert.Equal(1, Red(squares));
         Assert.Equal("Следующий клик через: 1", Text("Timer"));
         Run("wait 1");
-        ClickSlowly("Castle", 4);
+        Repeat(4, "click Castle", "wait 1");
         Assert.False(Find("Castle").GetComponent<SpriteRenderer>().enabled);
         Assert.Equal("Очки: 10 (Уровень: 1)", Text("Score"));
 
@@ -34,14 +34,7 @@ public class RoomTests : GameTest
     {
         ShopManager.hasAutoClicker = true;
         Run("press Castle");
-        for (int level = 1; level <= 2; level++)
-        {
-            for (int i = 0; i < 5; i++)
-            {
-                Run("click Castle");
-            }
-            Run("press Continue");
-        }
+        Repeat(2, "click Castle", "click Castle", "click Castle", "click Castle", "click Castle", "press Continue");
         Assert.StartsWith("Очки: 15 ", Text("Score"));
         Assert.Equal("Продолжение за \nОчки: 15", Label("Continue").text);
     }
@@ -51,15 +44,15 @@ public class RoomTests : GameTest
     {
         Run("press Fireplace");
         Assert.Equal("Авто-клик: неактивен", Text("AutoClicker"));
-        ClickSlowly("Outer", 5);
+        Repeat(5, "click Outer", "wait 1");
         Assert.False(Find("Inner").activeSelf);
         Assert.Equal("Очки: 10 (Уровень: 1)", Text("Progress"));
 
         Run("press Continue");
-        ClickSlowly("Inner", 9);
+        Repeat(9, "click Inner", "wait 1");
         Assert.Equal("Прогресс: 4/5 (Уровень: 2)", Text("Progress"));
         Assert.Equal(0.1f, Colour("Inner").a, 3);
-        ClickSlowly("Inner", 1);
+        Repeat(1, "click Inner", "wait 1");
         Assert.False(Find("Inner").activeSelf);
         Run("press Menu");
         Assert.Equal(25, ScoreManager.fireplaceScore);
@@ -71,10 +64,7 @@ public class RoomTests : GameTest
         ShopManager.hasAutoClicker = true;
         Run("press Fireplace");
         Assert.Equal("Авто-клик: активен", Text("AutoClicker"));
-        for (int i = 0; i < 5; i++)
-        {
-            Run("click Outer");
-        }
+        Repeat(5, "click Outer");
         Assert.Equal(5, Red(squares));
         Assert.True(Button("Continue").interactable);
     }
@@ -126,10 +116,7 @@ public class RoomTests : GameTest
     public void FinalClickerCompletesOnceAndSavesItsScoreOnce()
     {
         OpenFinal();
-        for (int stage = 1; stage < 10; stage++)
-        {
-            Run("press CompleteStage", "press Continue");
-        }
+        Repeat(9, "press CompleteStage", "press Continue");
         Run("press CompleteStage");
         Assert.True(Find("CompletionPanel").activeSelf);
         Assert.StartsWith("ИГРА ПРОЙДЕНА!", Text("Completion"));
