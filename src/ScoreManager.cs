@@ -13,6 +13,7 @@ public class ScoreManager : MonoBehaviour
     public static int fireplaceScore = 0;
     public static int imposterScore = 0;
     public static int secretClickerScore = 0;
+    public static int spentScore = 0;
 
     public TextMeshProUGUI totalScoreText;
 
@@ -74,8 +75,8 @@ public class ScoreManager : MonoBehaviour
 
     private static void UpdateTotalScore()
     {
-        // totalScore is always rebuilt from the per-game scores.
-        totalScore = pipeScore + castleScore + fireplaceScore + imposterScore + secretClickerScore;
+        // totalScore is always rebuilt from the per-game scores, less what the shop took.
+        totalScore = pipeScore + castleScore + fireplaceScore + imposterScore + secretClickerScore - spentScore;
     }
 
     public static bool SpendPoints(int amount)
@@ -83,6 +84,7 @@ public class ScoreManager : MonoBehaviour
         if (totalScore >= amount)
         {
             totalScore -= amount;
+            spentScore += amount;
             return true;
         }
         return false;
@@ -96,6 +98,7 @@ public class ScoreManager : MonoBehaviour
         fireplaceScore = 0;
         imposterScore = 0;
         secretClickerScore = 0;
+        spentScore = 0;
 
         // Resetting also clears every shop purchase, not just the scores.
         ShopManager.hasShield = false;

@@ -153,7 +153,7 @@ public class ShopManager : MonoBehaviour
         // state, so calling it directly cannot buy twice or drive the score below the price.
         if (!hasShield && ScoreManager.totalScore >= shieldPrice)
         {
-            ScoreManager.totalScore -= shieldPrice;
+            ScoreManager.SpendPoints(shieldPrice);
             hasShield = true;
             Debug.Log($"Щит куплен! Покупка преобретена: {ScoreManager.totalScore}");
             UpdateScoreDisplay();
@@ -165,7 +165,7 @@ public class ShopManager : MonoBehaviour
     {
         if (!hasAutoClicker && ScoreManager.totalScore >= autoClickerPrice)
         {
-            ScoreManager.totalScore -= autoClickerPrice;
+            ScoreManager.SpendPoints(autoClickerPrice);
             hasAutoClicker = true;
             Debug.Log($"Авто-кликер приобретён! Гарантия возврата 0%: {ScoreManager.totalScore}");
             UpdateScoreDisplay();

@@ -18,6 +18,7 @@ public abstract class GameTest
     {
         ScoreManager.totalScore = ScoreManager.pipeScore = ScoreManager.castleScore = 0;
         ScoreManager.fireplaceScore = ScoreManager.imposterScore = ScoreManager.secretClickerScore = 0;
+        ScoreManager.spentScore = 0;
         ShopManager.hasShield = ShopManager.hasAutoClicker = ShopManager.hasLaserGun = false;
         ShopManager.hasSecretClicker = ShopManager.hasDog = false;
         Program.Start();

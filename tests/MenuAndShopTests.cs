@@ -52,6 +52,12 @@ public class MenuAndShopTests : GameTest
         Assert.Equal("Куплено", Label("BuyDog").text);
         Assert.False(Button("BuyShield").interactable);
         Assert.False(Button("BuySecretClicker").interactable);
+
+        // Points won after the purchases add to what is left; the prices stay paid.
+        Run("press Castle");
+        Repeat(5, "click Castle");
+        Run("press Menu");
+        Assert.StartsWith("Общие очки: 20 ", Text("TotalScore"));
     }
 
     [Fact]
