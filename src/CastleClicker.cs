@@ -206,7 +206,8 @@ public class CastleClicker : MonoBehaviour
             UpdateContinueButtonText();
         }
 
-        // Cleared last, because a pending cooldown after the castle fell never clears it.
+        // The cooldown left from the finishing click is stopped, so it cannot cut a new one short.
+        StopAllCoroutines();
         isWaiting = false;
     }
 

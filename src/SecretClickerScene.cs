@@ -48,12 +48,14 @@ public class SecretClickerScene : MonoBehaviour
     
     private SpriteRenderer objectRenderer;
     private AudioSource audioSource;
+    private Vector3 originalScale;
 
     void Start()
     {
         // Start dereferences clickableObject before the null check below, so it has to be
         // assigned.
         objectRenderer = clickableObject.GetComponent<SpriteRenderer>();
+        originalScale = clickableObject.transform.localScale;
         if (objectRenderer == null)
         {
             objectRenderer = clickableObject.AddComponent<SpriteRenderer>();
@@ -175,9 +177,7 @@ public class SecretClickerScene : MonoBehaviour
     {
         if (objectRenderer != null)
         {
-            // Rapid clicks can overlap this coroutine and capture an already-enlarged scale as the
-            // original.
-            Vector3 originalScale = clickableObject.transform.localScale;
+            // Overlapping clicks all restore the scale taken at Start, never an enlarged one.
             clickableObject.transform.localScale = originalScale * 1.1f;
             yield return new WaitForSeconds(0.05f);
             clickableObject.transform.localScale = originalScale;
@@ -386,7 +386,7 @@ public class SecretClickerScene : MonoBehaviour
         }
         else
         {
-            CheckContinueAvailability();
+            UpdateContinueButton();
         }
     }
 

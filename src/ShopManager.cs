@@ -228,9 +228,7 @@ public class ShopManager : MonoBehaviour
             }
             else
             {
-                // This label is fixed text and does not read secretClickerPrice, so changing the
-                // price in the Inspector leaves it unchanged.
-                buttonText.text = $"Купить\n10000 очков";
+                buttonText.text = $"Купить\n{secretClickerPrice} очков";
                 buttonText.color = Color.gray;
             }
         }
