@@ -163,8 +163,8 @@ public class PlayerController : MonoBehaviour
         if (currentShield != null)
         {
             // The shield is shown only while unused and while time remains.
-            bool gameIsRunning = shieldActive && timeLeft > 0;
-            currentShield.SetActive(gameIsRunning);
+            bool showShield = shieldActive && timeLeft > 0;
+            currentShield.SetActive(showShield);
         }
     }
 
@@ -261,7 +261,7 @@ public class PlayerController : MonoBehaviour
             // extra time cannot be bought then.
             if (pauseText != null && timeLeft > 0)
             {
-                pauseText.text = $"Пауза!\n Очки: {score}\n Время: {Mathf.CeilToInt(timeLeft).ToString()}";
+                pauseText.text = $"Пауза!\n Очки: {score}\n Время: {Mathf.CeilToInt(timeLeft)}";
             }
             if (upgradeButton != null && timeLeft > 0)
             {

@@ -307,13 +307,11 @@ public class SecretClickerScene : MonoBehaviour
 
     IEnumerator CompletionAnimation()
     {
-        TextMeshProUGUI text = completionText;
-        
         for (int i = 0; i < 10; i++)
         {
-            text.color = i % 2 == 0 ? Color.yellow : Color.cyan;
+            completionText.color = i % 2 == 0 ? Color.yellow : Color.cyan;
             // The scale cycles 1.0, 1.1, 1.2 every three steps.
-            text.transform.localScale = Vector3.one * (1f + (i % 3) * 0.1f);
+            completionText.transform.localScale = Vector3.one * (1f + (i % 3) * 0.1f);
             yield return new WaitForSeconds(0.2f);
         }
     }
