@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 1 to 4: the menu, the shop, the final level's button and the reset.
+/// The menu, the shop, the final level's button and the reset.
 /// </summary>
 public class MenuAndShopTests : GameTest
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 5: the pipe run, with its shield, laser gun, timer, pause and upgrade rules.
+/// The pipe run, with its shield, laser gun, timer, pause and upgrade rules.
 /// </summary>
 public class PipeTests : GameTest
 {

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 6 to 9: the castle, the fireplace, the imposter and the final clicker, with the level,
+/// The castle, the fireplace, the imposter and the final clicker, with the level,
 /// auto-clicker and completion rules.
 /// </summary>
 public class RoomTests : GameTest
