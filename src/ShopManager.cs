@@ -151,9 +151,8 @@ public class ShopManager : MonoBehaviour
     {
         // The purchase re-checks ownership and funds itself rather than relying on the button
         // state, so calling it directly cannot buy twice or drive the score below the price.
-        if (!hasShield && ScoreManager.totalScore >= shieldPrice)
+        if (!hasShield && ScoreManager.SpendPoints(shieldPrice))
         {
-            ScoreManager.SpendPoints(shieldPrice);
             hasShield = true;
             Debug.Log($"Щит куплен! Покупка преобретена: {ScoreManager.totalScore}");
             UpdateScoreDisplay();
@@ -163,9 +162,8 @@ public class ShopManager : MonoBehaviour
     
     public void BuyAutoClicker()
     {
-        if (!hasAutoClicker && ScoreManager.totalScore >= autoClickerPrice)
+        if (!hasAutoClicker && ScoreManager.SpendPoints(autoClickerPrice))
         {
-            ScoreManager.SpendPoints(autoClickerPrice);
             hasAutoClicker = true;
             Debug.Log($"Авто-кликер приобретён! Гарантия возврата 0%: {ScoreManager.totalScore}");
             UpdateScoreDisplay();
